@@ -62,12 +62,10 @@ namespace ZENLEREX.Win.Common
 						throw new Exception("未知的操作：" + InDataSet.DataSetName);
 				}
 				DataTable tResult = OutDataSet.Tables.Add("MainTable");
-				tResult.Columns.Add("ScaleCode");
+				tResult.PrimaryKey = new DataColumn[] {tResult.Columns.Add("ScaleCode"), tResult.Columns.Add("UserCode")};
 				tResult.Columns.Add("ScaleName");
-				tResult.Columns.Add("UserCode");
-				tResult.PrimaryKey = new DataColumn[] {tResult.Columns["ScaleCode"], tResult.Columns["UserCode"]};
 				foreach (DataRow trow in tRows)
-					tResult.Rows.Add(trow["ScaleCode"], Find(tData.Tables["Scale"], "ScaleCode", trow["ScaleCode"].ToString())[0]["ScaleName"], trow["UserCode"]);
+					tResult.Rows.Add(trow["ScaleCode"], trow["UserCode"], Find(tData.Tables["Scale"], "ScaleCode", trow["ScaleCode"].ToString())[0]["ScaleName"]);
 				return true;
 			}
 			catch (Exception ex)

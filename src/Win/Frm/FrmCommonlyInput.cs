@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -11,10 +12,10 @@ namespace ZENLEREX.Win.Frm
 	/// <summary>
 	/// 通用输入窗口:新增、修改、浏览一条记录
 	/// </summary>
-	public class FrmCommonlyInput : System.Windows.Forms.Form
+	public class FrmCommonlyInput : Form
 	{
-		protected System.Windows.Forms.Button SaveButton;
-		protected System.Windows.Forms.Button CancelOperationButton;
+		protected Button SaveButton;
+		protected Button CancelOperationButton;
 
 		public FrmCommonlyInput()
 		{
@@ -24,28 +25,21 @@ namespace ZENLEREX.Win.Frm
 		#region Windows 窗体设计器生成的代码
 		private void InitializeComponent()
 		{
-			this.SaveButton = new System.Windows.Forms.Button();
-			this.CancelOperationButton = new System.Windows.Forms.Button();
+			this.SaveButton = new Button();
+			this.CancelOperationButton = new Button();
 			this.SaveButton.Text = "保存";
 			this.CancelOperationButton.Text = "取消";
-			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.SaveButton, this.CancelOperationButton});
-			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.Controls.AddRange(new Control[] {this.SaveButton, this.CancelOperationButton});
+			this.StartPosition = FormStartPosition.CenterParent;
 		}
 		#endregion
 
-		#region 属性
-		/// <summary>输入控件样式代码</summary>
+		#region 属性:输入控件的样式代码,两个主键输入控件,服务器操作代码
 		public string InputControlsStylesCode { get; set; }
-		/// <summary>主键输入控件</summary>
 		public string QueryConditionObjectCode { get; set; }
-		/// <summary>第二主键输入控件</summary>
 		public string QueryConditionComObjectCode { get; set; }
-		/// <summary>新增的操作代码</summary>
 		public string ServerInsertOperationObjectCode { get; set; }
-		/// <summary>修改的操作代码</summary>
 		public string ServerUpdateOperationObjectCode { get; set; }
-		/// <summary>查询一条记录的操作代码</summary>
 		public string ServerQueryOperationObjectCode { get; set; }
 		/// <summary>列表窗口的数据,保存后的记录并入其中</summary>
 		public DataTable QueryData { get; set; }
@@ -53,7 +47,6 @@ namespace ZENLEREX.Win.Frm
 		public int OperationState { get; set; }
 		/// <summary>复制当前记录来新增</summary>
 		public bool Copy { get; set; }
-		/// <summary>查询条件</summary>
 		public DataTable QueryCondition { get; set; } = CommonFunction.NewQueryCondition();
 		/// <summary>数据集中数据表的名称</summary>
 		public string MainTableName { get; set; } = "MainTable";
@@ -78,14 +71,13 @@ namespace ZENLEREX.Win.Frm
 				tInput.Caption = tField.GetAttribute("Caption");
 				tInput.ReadOnly = tField.GetAttribute("ReadOnly") == "true" || this.OperationState == 2 || (this.OperationState == 1 && (tInput.Name == this.QueryConditionObjectCode || tInput.Name == this.QueryConditionComObjectCode));
 				tInput.Required = tField.GetAttribute("Required") == "true";
-				tInput.Location = new System.Drawing.Point(8, tTop);
+				tInput.Location = new Point(8, tTop);
 				this.Controls.Add(tInput);
 				tTop += 28;
 			}
-			this.SaveButton.Location = new System.Drawing.Point(this.ClientSize.Width - 168, tTop);
-			this.CancelOperationButton.Location = new System.Drawing.Point(this.ClientSize.Width - 84, tTop);
-			this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, Math.Max(this.ClientSize.Height, tTop + 32));
-			this.Text = this.Text.Replace("新增", new string[] {"新增", "修改", "浏览"}[this.OperationState]);
+			this.SaveButton.Location = new Point(this.ClientSize.Width - 168, tTop);
+			this.CancelOperationButton.Location = new Point(this.ClientSize.Width - 84, tTop);
+			this.ClientSize = new Size(this.ClientSize.Width, Math.Max(this.ClientSize.Height, tTop + 32));
 			this.IsAllowOperation = this.OperationState != 2;
 			base.OnLoad(e);
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using ZENLEREX.Win.Common;
@@ -9,19 +10,19 @@ namespace ZENLEREX.Win.Frm
 	/// <summary>
 	/// 树形查询列表窗口:左边分类树,右边查询结果表格
 	/// </summary>
-	public class FrmTreeQueryList : System.Windows.Forms.Form
+	public class FrmTreeQueryList : Form
 	{
-		protected System.Windows.Forms.TreeView treeView1;
+		protected TreeView treeView1;
 		protected C1.Win.C1FlexGrid.C1FlexGrid gridQuery1;
-		protected System.Windows.Forms.ToolBar toolBarBase;
-		protected System.Windows.Forms.ImageList imageListBase;
-		protected System.Windows.Forms.Label TitleBar;
+		protected ToolBar toolBarBase;
+		protected ImageList imageListBase;
+		protected Label TitleBar;
 		/// <summary>表格的查询条件</summary>
-		protected System.Data.DataTable QueryCondition;
+		protected DataTable QueryCondition;
 		/// <summary>表格当前行的主键条件</summary>
-		protected System.Data.DataTable BrowseRowQueryCondition;
+		protected DataTable BrowseRowQueryCondition;
 		/// <summary>表格显示的查询结果</summary>
-		protected System.Data.DataTable QueryReturnTable;
+		protected DataTable QueryReturnTable;
 
 		public FrmTreeQueryList()
 		{
@@ -31,49 +32,37 @@ namespace ZENLEREX.Win.Frm
 		#region Windows 窗体设计器生成的代码
 		private void InitializeComponent()
 		{
-			this.treeView1 = new System.Windows.Forms.TreeView();
+			this.treeView1 = new TreeView();
 			this.gridQuery1 = new C1.Win.C1FlexGrid.C1FlexGrid();
-			this.toolBarBase = new System.Windows.Forms.ToolBar();
-			this.imageListBase = new System.Windows.Forms.ImageList();
-			this.TitleBar = new System.Windows.Forms.Label();
+			this.toolBarBase = new ToolBar();
+			this.imageListBase = new ImageList();
+			this.TitleBar = new Label();
 			this.QueryCondition = CommonFunction.NewQueryCondition();
 			this.BrowseRowQueryCondition = CommonFunction.NewQueryCondition();
-			this.QueryReturnTable = new System.Data.DataTable("MainTable");
-			this.treeView1.Dock = System.Windows.Forms.DockStyle.Left;
-			this.treeView1.HideSelection = false;
-			this.gridQuery1.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.QueryReturnTable = new DataTable("MainTable");
+			this.treeView1.Dock = DockStyle.Left;
+			this.gridQuery1.Dock = DockStyle.Fill;
 			this.toolBarBase.ImageList = this.imageListBase;
 			this.toolBarBase.ShowToolTips = true;
-			this.TitleBar.Dock = System.Windows.Forms.DockStyle.Top;
-			this.TitleBar.Font = new System.Drawing.Font(this.Font.FontFamily, 16F, System.Drawing.FontStyle.Bold);
-			this.TitleBar.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.gridQuery1, this.treeView1, this.TitleBar, this.toolBarBase});
+			this.TitleBar.Dock = DockStyle.Top;
+			this.TitleBar.Font = new Font(this.Font.FontFamily, 16F, FontStyle.Bold);
+			this.TitleBar.TextAlign = ContentAlignment.MiddleCenter;
+			this.Controls.AddRange(new Control[] {this.gridQuery1, this.treeView1, this.TitleBar, this.toolBarBase});
 			this.KeyPreview = true;
 		}
 		#endregion
 
-		#region 属性
-		/// <summary>树的查询操作代码</summary>
+		#region 设计器设置的属性:服务器操作代码,树节点的代码与名称列,表格行的两个主键列,表格列的样式代码
 		public string ServerQuerySortOperationObjectCode { get; set; }
-		/// <summary>表格的查询操作代码</summary>
 		public string ServerQueryOperationObjectCode { get; set; }
-		/// <summary>删除的操作代码</summary>
 		public string ServerDelOperationObjectCode { get; set; }
-		/// <summary>树节点的代码列</summary>
 		public string TreeCodeFieldCode { get; set; }
-		/// <summary>树节点的名称列</summary>
 		public string TreeNameFieldCode { get; set; }
-		/// <summary>树根的名称</summary>
 		public string TreeRootName { get; set; }
-		/// <summary>表格行的主键列</summary>
 		public string BrowseQueryConditionColmnsCode { get; set; }
-		/// <summary>表格行的第二主键列</summary>
 		public string BrowseQueryConditionComColmnsCode { get; set; }
-		/// <summary>表格列的样式代码</summary>
 		public string InputControlsStylesCode { get; set; }
-		/// <summary>树与表格相连的列</summary>
 		public string TreeGridConnectCode { get; set; }
-		/// <summary>显示状态说明</summary>
 		public bool StateExplain { get; set; }
 		#endregion
 

@@ -8,8 +8,8 @@ namespace ZENLEREX.Win.UserControl
 	/// </summary>
 	public class MyInputText : System.Windows.Forms.UserControl
 	{
-		private System.Windows.Forms.Label myCaption;
-		private System.Windows.Forms.TextBox myTextBox;
+		private Label myCaption;
+		private TextBox myTextBox;
 
 		public MyInputText()
 		{
@@ -19,14 +19,14 @@ namespace ZENLEREX.Win.UserControl
 		#region 组件设计器生成的代码
 		private void InitializeComponent()
 		{
-			this.myCaption = new System.Windows.Forms.Label();
-			this.myTextBox = new System.Windows.Forms.TextBox();
-			this.myCaption.Location = new System.Drawing.Point(0, 3);
-			this.myCaption.Size = new System.Drawing.Size(80, 18);
-			this.myTextBox.Location = new System.Drawing.Point(84, 0);
-			this.myTextBox.Size = new System.Drawing.Size(200, 21);
-			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.myCaption, this.myTextBox});
-			this.Size = new System.Drawing.Size(284, 24);
+			this.myCaption = new Label();
+			this.myTextBox = new TextBox();
+			this.myCaption.Location = new Point(0, 3);
+			this.myCaption.Size = new Size(80, 18);
+			this.myTextBox.Location = new Point(84, 0);
+			this.myTextBox.Size = new Size(200, 21);
+			this.Controls.AddRange(new Control[] {this.myCaption, this.myTextBox});
+			this.Size = new Size(284, 24);
 		}
 		#endregion
 
