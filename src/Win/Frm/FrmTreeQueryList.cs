@@ -140,7 +140,7 @@ namespace ZENLEREX.Win.Frm
 		/// </summary>
 		public void DeleteOperation()
 		{
-			if (this.gridQuery1.Row == this.gridQuery1.Rows.Fixed - 1) return;
+			if (this.gridQuery1.Row < this.gridQuery1.Rows.Fixed) return;
 			if (MessageWindow.Show("确定删除当前记录吗？", StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
 			this.UpdateBrowseRowQueryCondition();
 			DataSet tOutDataSet;
