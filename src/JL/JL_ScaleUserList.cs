@@ -221,8 +221,8 @@ namespace ZENLEREX.Client.JL
 			JL_ScaleUserEdit tfrmtemp = new JL_ScaleUserEdit();
             tfrmtemp.QueryData = this.QueryReturnTable;
             tfrmtemp.OperationState = 0;
-			tfrmtemp.myScaleCode = this.myScaleCode.ToString();
-			tfrmtemp.myScaleName = this.myScaleName.ToString();
+			tfrmtemp.myScaleCode = this.myScaleCode;
+			tfrmtemp.myScaleName = this.myScaleName;
             tfrmtemp.ShowDialog();
     
 	
