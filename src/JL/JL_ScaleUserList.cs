@@ -89,7 +89,7 @@ namespace ZENLEREX.Client.JL
 			this.gridQuery1.Rows.Count = 1;
 			this.gridQuery1.Size = new System.Drawing.Size(232, 169);
 			this.gridQuery1.TabIndex = 0;
-			this.gridQuery1.DoubleClick += new System.EventHandler(this.gridBaseSetQuery_DoubleClick);
+			this.gridQuery1.DoubleClick += new System.EventHandler(this.gridQuery1_DoubleClick);
 			// 
 			// toolBarBase
 			// 
@@ -106,7 +106,7 @@ namespace ZENLEREX.Client.JL
 																						   this.ExitButton});
 			this.toolBarBase.Name = "toolBarBase";
 			this.toolBarBase.Size = new System.Drawing.Size(1232, 43);
-			this.toolBarBase.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.BaseSettoolBar_ButtonClick);
+			this.toolBarBase.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBarBase_ButtonClick);
 			// 
 			// imageListBase
 			// 
@@ -262,12 +262,12 @@ namespace ZENLEREX.Client.JL
 		}
 
 
-		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
+		private void gridQuery1_DoubleClick(object sender, System.EventArgs e)
 		{
 			this.BrowseRowOperation(2,false);		
 		}
 
-		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
+		private void toolBarBase_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
 			if (e.Button.Tag == null) return;
 			if (!this.SecurityOperation(sender,e.Button.Tag.ToString())) return;
