@@ -119,21 +119,21 @@ namespace ZENLEREX.Client.JL
 
 		private bool BrowseOperation()
 		{
-			DataSet IndataSet;
+			DataSet tDSQuery;
 			
 			
 			//查询操作
-			if(QueryOperation(this.ServerQueryOperationObjectCode,out IndataSet))
+			if(QueryOperation(this.ServerQueryOperationObjectCode,out tDSQuery))
 			{
 				//验证数据
-				if (IndataSet.Tables[this.MainTableName].Rows.Count == 0)
+				if (tDSQuery.Tables[this.MainTableName].Rows.Count == 0)
 				{
 					MessageWindow.Show("当前记录已被删除！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 					return false;
 				}
 
 				//填充控件
-				this.CommonlyInputBrowseData(IndataSet);
+				this.CommonlyInputBrowseData(tDSQuery);
 				
 				return true;
 			}
